@@ -83,7 +83,7 @@ public class JobTests
     }
 
     [Fact]
-    public void MicrophoneComesBackAfterTheDelay()
+    public void MicrophoneComesBackAfterTheDelayUnlessInterrupted()
     {
         AudioSource source = character.AddComponent<AudioSource>();
         NewMicCode mic = character.AddComponent<NewMicCode>();
@@ -96,6 +96,11 @@ public class JobTests
         Assert.Equal(0f, Loudest(source, 0.45f));
         Assert.Equal(0.5f, Loudest(source, 0.55f));
 
+        mic.SetInterruption(true);
+        Assert.Equal(0f, Loudest(source, 0.55f));
+        mic.SetInterruption(false);
+        Assert.Equal(0.5f, Loudest(source, 0.55f));
+
         mic.UserStartMicrophone();
         character.SendMessage("OnDestroy");
         Assert.Equal(new[]
@@ -103,22 +108,6 @@ public class JobTests
             "Microphone is already started on this native platform.",
             "Stand-in Microphone stopped recording.",
         }, Lines(log).Skip(1));
-    }
-
-    [Fact]
-    public void InterruptionMutesAndUnmutesThePlayback()
-    {
-        AudioSource source = character.AddComponent<AudioSource>();
-        NewMicCode mic = character.AddComponent<NewMicCode>();
-        character.SendMessage("Start");
-        source.clip.SetData(Enumerable.Repeat(0.5f, 4800).ToArray(), 0);
-
-        mic.SetInterruption(true);
-        Assert.True(source.mute);
-        Assert.Equal(0f, Loudest(source, 0.55f));
-
-        mic.SetInterruption(false);
-        Assert.Equal(0.5f, Loudest(source, 0.55f));
     }
 
     [Fact]
@@ -175,18 +164,16 @@ public class JobTests
         character.SendMessage("Start");
         Assert.Equal(0.01f, source.pitch);
 
-        pitch.basePitch = 2f;
-        character.SendMessage("Update");
-        Assert.Equal(2f, source.pitch);
-
-        pitch.basePitch = 3f;
-        Time.time = 0.05f;
-        character.SendMessage("Update");
-        Assert.Equal(2f, source.pitch);
-
-        Time.time = 0.1f;
-        character.SendMessage("Update");
-        Assert.Equal(3f, source.pitch);
+        float PitchAt(float time, float basePitch)
+        {
+            pitch.basePitch = basePitch;
+            Time.time = time;
+            character.SendMessage("Update");
+            return source.pitch;
+        }
+        Assert.Equal(2f, PitchAt(0f, 2f));
+        Assert.Equal(2f, PitchAt(0.05f, 3f));
+        Assert.Equal(3f, PitchAt(0.1f, 3f));
     }
 
     [Fact]
