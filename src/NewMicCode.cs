@@ -103,6 +103,15 @@ public class NewMicCode : MonoBehaviour
         }
     }
 
+    void OnAudioFilterRead(float[] data, int channels)
+    {
+        // Amplifies the delayed playback by outputGain.
+        for (int i = 0; i < data.Length; i++)
+        {
+            data[i] *= outputGain;
+        }
+    }
+
     void OnDestroy()
     {
         if (isRecording)

@@ -94,12 +94,12 @@ public class JobTests
 
         source.clip.SetData(Enumerable.Repeat(0.5f, 4800).ToArray(), 0);
         Assert.Equal(0f, Loudest(source, 0.45f));
-        Assert.Equal(0.5f, Loudest(source, 0.55f));
+        Assert.Equal(1f, Loudest(source, 0.55f)); // the default outputGain of 2 doubles it
 
         mic.SetInterruption(true);
         Assert.Equal(0f, Loudest(source, 0.55f));
         mic.SetInterruption(false);
-        Assert.Equal(0.5f, Loudest(source, 0.55f));
+        Assert.Equal(1f, Loudest(source, 0.55f));
 
         mic.UserStartMicrophone();
         character.SendMessage("OnDestroy");

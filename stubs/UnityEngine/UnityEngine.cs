@@ -54,9 +54,9 @@ namespace UnityEngine
             activeSelf = value;
         }
 
-        /// <summary>Calls methodName, private ones too, on each enabled Behaviour while the object is active.
-        /// Host: sends Awake, Start, Update and OnDestroy.</summary>
-        public void SendMessage(string methodName)
+        /// <summary>Calls methodName, private ones too, with the parameters on each enabled Behaviour while the
+        /// object is active. Host: sends Awake, Start, Update and OnDestroy; AudioSource: OnAudioFilterRead.</summary>
+        public void SendMessage(string methodName, params object[] parameters)
         {
             foreach (Behaviour behaviour in components.OfType<Behaviour>().ToList())
             {
@@ -64,7 +64,7 @@ namespace UnityEngine
                 {
                     behaviour.GetType()
                         .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                        ?.Invoke(behaviour, null);
+                        ?.Invoke(behaviour, parameters);
                 }
             }
         }
@@ -150,7 +150,8 @@ namespace UnityEngine
             startTime = Time.time + delay;
         }
 
-        /// <summary>The last samples.Length samples of the clip played up to Time.time; zeros where nothing plays.</summary>
+        /// <summary>The last samples.Length samples of the clip played up to Time.time, passed through the
+        /// OnAudioFilterRead of the object's scripts; zeros where nothing plays.</summary>
         public void GetOutputData(float[] samples, int channel)
         {
             Array.Clear(samples);
@@ -163,6 +164,7 @@ namespace UnityEngine
                 if (played >= 0 && (loop || played < clip.samples))
                     samples[i] = clip.data[played % clip.samples];
             }
+            gameObject.SendMessage("OnAudioFilterRead", samples, 1);
         }
 
         /// <summary>There is no speaker: logs what would be heard.</summary>
